@@ -51,7 +51,7 @@ namespace OscovaConsole
 
             while(true)
             {
-                Console.Write($"User: ");
+                Console.Write("User: ");
                 var text = Console.ReadLine();
                 if (text == null || text.Equals("exit"))
                     break;
